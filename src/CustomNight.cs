@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+
+public class CustomNightObject : MonoBehaviour
+{
+    public Sprite icon;
+    public string name;
+    public int AILevel;
+
+    public CustomNightObject CloneObject() { return new CustomNightObject() { icon = this.icon, name = this.name, AILevel = this.AILevel }; }
+}
+
+public class CustomNightSettings : MonoBehaviour
+{
+    public Text aitext;
+
+    public void ChangeAI (GameObject cnobject)
+    {
+        CustomNightObject customNightObject = cnobject.GetComponent<CustomNightObject>();
+
+        aitext.text = customNightObject.AILevel.ToString();
+        cnobject.GetComponent<CustomNightObject>().AILevel++;
+    }
+
+    public void ChangeAINegative(GameObject cnobject)
+    {
+        CustomNightObject customNightObject = cnobject.GetComponent<CustomNightObject>();
+
+        aitext.text = customNightObject.AILevel.ToString();
+        cnobject.GetComponent<CustomNightObject>().AILevel--;
+    }
+}

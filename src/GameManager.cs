@@ -1,0 +1,39 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameManager : MonoBehaviour
+{
+    public int night;
+    public Text nightText;
+    public Text loadingScreenNightText;
+
+    void Start()
+    {
+        SimulateNight();
+        loadingScreenNightText.text = "12:00\nNight " + night;
+    }
+
+    public void SimulateNight()
+    {
+        if (File.Exists(Application.persistentDataPath + "/save.data"))
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            FileStream file = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
+            SaveData data = (SaveData)bf.Deserialize(file);
+            file.Close();
+
+            night = data.savedNight;
+
+            Debug.Log(night);
+            Debug.Log("Game data loaded!");
+        }
+        else
+        {
+            night = 1;
+        }
+
+        nightText.text = "Night " + night;
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public enum AxisOptions {Both, Horizontal, Vertical}
+public enum JoystickType {Fixed, Floating, Dynamic}
