@@ -65,6 +65,11 @@ namespace UnityEngine
             return components.OfType<T>().FirstOrDefault();
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.OfType<T>().ToArray();
+        }
+
         // Calls the named method on each component that has it, as the engine delivers OnMouseDown.
         public void SendMessage(string methodName)
         {

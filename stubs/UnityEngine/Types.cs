@@ -64,6 +64,8 @@ namespace UnityEngine
             this.b = b;
             this.a = a;
         }
+
+        public override string ToString() => $"({r:0.00}, {g:0.00}, {b:0.00}, {a:0.00})";
     }
 
     public struct Resolution
