@@ -3,7 +3,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using System.Runtime.Serialization.Formatters.Binary;
 
 public class AfterWin : MonoBehaviour
 {
@@ -19,9 +18,10 @@ public class AfterWin : MonoBehaviour
     private IEnumerator LoadNextNight() 
     { 
         if (File.Exists(Application.persistentDataPath + "/save.data")) {
-            BinaryFormatter bf1 = new BinaryFormatter();
             FileStream file1 = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
-            SaveData data1 = (SaveData)bf1.Deserialize(file1);
+            BinaryReader br1 = new BinaryReader(file1);
+            SaveData data1 = new SaveData();
+            data1.savedNight = br1.ReadInt32();
             file1.Close();
 
             night = data1.savedNight;
@@ -39,9 +39,10 @@ public class AfterWin : MonoBehaviour
 
         if (File.Exists(Application.persistentDataPath + "/save.data"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
-            SaveData data = (SaveData)bf.Deserialize(file);
+            BinaryReader br = new BinaryReader(file);
+            SaveData data = new SaveData();
+            data.savedNight = br.ReadInt32();
             file.Close();
 
             night = data.savedNight;
@@ -80,13 +81,14 @@ public class AfterWin : MonoBehaviour
     private void Save(int night_)
     {
         Debug.Log("Loading");
-        BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Create(Application.persistentDataPath + "/save.data");
         SaveData data = new SaveData();
 
         data.savedNight = night_;
 
-        bf.Serialize(file, data);
+        BinaryWriter bw = new BinaryWriter(file);
+        bw.Write(data.savedNight);
+        bw.Flush();
         file.Close();
         SceneManager.LoadScene("1");
     }

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,9 +18,10 @@ public class GameManager : MonoBehaviour
     {
         if (File.Exists(Application.persistentDataPath + "/save.data"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
-            SaveData data = (SaveData)bf.Deserialize(file);
+            BinaryReader br = new BinaryReader(file);
+            SaveData data = new SaveData();
+            data.savedNight = br.ReadInt32();
             file.Close();
 
             night = data.savedNight;

@@ -116,12 +116,10 @@ public class MainMenu : MonoBehaviour
             StartCoroutine(LoadingScreen());
             SceneManager.LoadScene(SceneName);
 
-            gameManager.night = data.savedNight;
             Debug.Log("Game data loaded!");
         }
         else
         {
-            gameManager.night = 1;
             SceneManager.LoadScene(SceneName);
         }
 
