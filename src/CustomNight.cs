@@ -20,15 +20,15 @@ public class CustomNightSettings : MonoBehaviour
     {
         CustomNightObject customNightObject = cnobject.GetComponent<CustomNightObject>();
 
-        aitext.text = customNightObject.AILevel.ToString();
         cnobject.GetComponent<CustomNightObject>().AILevel++;
+        aitext.text = customNightObject.AILevel.ToString();
     }
 
     public void ChangeAINegative(GameObject cnobject)
     {
         CustomNightObject customNightObject = cnobject.GetComponent<CustomNightObject>();
 
-        aitext.text = customNightObject.AILevel.ToString();
         cnobject.GetComponent<CustomNightObject>().AILevel--;
+        aitext.text = customNightObject.AILevel.ToString();
     }
 }
