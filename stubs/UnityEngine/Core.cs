@@ -187,10 +187,11 @@ namespace UnityEngine
             {
                 frame++;
                 now = frame * step;
-                Each("Start", b => !b.started && (b.started = true));
-                Each("FixedUpdate", b => b.started);
-                Each("Update", b => b.started);
-                foreach (MonoBehaviour behaviour in Behaviours())
+                MonoBehaviour[] behaviours = objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+                Each(behaviours, "Start", b => !b.started && (b.started = true));
+                Each(behaviours, "FixedUpdate", b => b.started);
+                Each(behaviours, "Update", b => b.started);
+                foreach (MonoBehaviour behaviour in behaviours)
                 {
                     foreach (Coroutine coroutine in behaviour.coroutines.ToArray())
                     {
@@ -209,14 +210,9 @@ namespace UnityEngine
             }
         }
 
-        static MonoBehaviour[] Behaviours()
+        static void Each(MonoBehaviour[] behaviours, string method, Func<MonoBehaviour, bool> when)
         {
-            return objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
-        }
-
-        static void Each(string method, Func<MonoBehaviour, bool> when)
-        {
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (behaviour.gameObject.activeSelf && when(behaviour))
                 {
