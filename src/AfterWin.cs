@@ -18,7 +18,7 @@ public class AfterWin : MonoBehaviour
     private IEnumerator LoadNextNight() 
     { 
         if (File.Exists(Application.persistentDataPath + "/save.data")) {
-            FileStream file1 = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
+            using FileStream file1 = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
             BinaryReader br1 = new BinaryReader(file1);
             SaveData data1 = new SaveData();
             data1.savedNight = br1.ReadInt32();
@@ -39,7 +39,7 @@ public class AfterWin : MonoBehaviour
 
         if (File.Exists(Application.persistentDataPath + "/save.data"))
         {
-            FileStream file = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
             BinaryReader br = new BinaryReader(file);
             SaveData data = new SaveData();
             data.savedNight = br.ReadInt32();

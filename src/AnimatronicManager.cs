@@ -38,7 +38,7 @@ public class AnimatronicManager : MonoBehaviour
         noiseGlitchRawImageAnimator = noiseGlitchRawImage.GetComponent<Animator>();
         //Animatronic Foxy Settings
         int fuckingdifficult = Animatronics[0].AILevel;
-        Animatronics[0].waitTime = UnityEngine.Random.Range(30, 60) / fuckingdifficult;
+        Animatronics[0].waitTime = UnityEngine.Random.Range(30, 60) / Mathf.Max(fuckingdifficult, 1);
         StartCoroutine(GoNext());  
         
     }

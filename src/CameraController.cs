@@ -67,6 +67,7 @@ public class CameraController : MonoBehaviour
         }
         else if (isEnabled)
         {
+            StopAllCoroutines();
             StartCoroutine(Close());
             isEnabled = false;
             animator.Play("tabletClose");
@@ -85,11 +86,11 @@ public class CameraController : MonoBehaviour
             }
         }
 
+        audioSource.PlayOneShot(changeCamera);
         foreach(GameObject camera in cameraObjects)
         {
             {
                 camera.SetActive(false);
-                audioSource.PlayOneShot(changeCamera);
                 cameraObjects[cameraNumber].SetActive(true);
             }
         }                

@@ -55,7 +55,11 @@ public class DoorButton : MonoBehaviour
         if (!isOpened && power >= 0)
         {
             yield return new WaitForSeconds(duration);
-            power -= powerPerDuration;
+            if (isOpened)
+            {
+                yield break;
+            }
+            power = Mathf.Max(power - powerPerDuration, 0);
             powerText.text = Mathf.RoundToInt(power) + "%";
             StartCoroutine(PowerReduce());
         }

@@ -10,6 +10,7 @@ public class DoorManager : MonoBehaviour
 
     public Animator animator;
     public bool isOpened;
+    IEnumerator powerRoutine;
     void Start()
     {
         animator = GetComponent<Animator>();
@@ -18,11 +19,13 @@ public class DoorManager : MonoBehaviour
 
     void Update()
     {
-        if (isOpened) {
-            StopCoroutine(Power());
+        if (isOpened && powerRoutine != null) {
+            StopCoroutine(powerRoutine);
+            powerRoutine = null;
         }
-        else if (!isOpened) {
-            StartCoroutine(Power());
+        else if (!isOpened && powerRoutine == null) {
+            powerRoutine = Power();
+            StartCoroutine(powerRoutine);
         }
         powerText.text = power + "%";
     }
@@ -31,6 +34,7 @@ public class DoorManager : MonoBehaviour
     {
         yield return new WaitForSeconds(duration);
         power -= 1;
+        powerRoutine = null;
     }
 
     }

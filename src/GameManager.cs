@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour
     {
         if (File.Exists(Application.persistentDataPath + "/save.data"))
         {
-            FileStream file = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/save.data", FileMode.Open);
             BinaryReader br = new BinaryReader(file);
             SaveData data = new SaveData();
             data.savedNight = br.ReadInt32();

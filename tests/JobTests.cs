@@ -127,6 +127,12 @@ public class JobTests
         Animatronic foxy = Find<AnimatronicManager>().Animatronics[0];
         Assert.Equal(3, foxy.AILevel);
         Assert.InRange(foxy.waitTime, 10, 19);
+        Scenes.Open("CustomNight");
+        panel = Find<CustomNightProceed>();
+        Find<CustomNightSettings>().ChangeAINegative(panel.CustomNightItem);
+        panel.Proceed();
+        Engine.Run(Time.deltaTime);
+        Assert.InRange(Find<AnimatronicManager>().Animatronics[0].waitTime, 30, 59);
     }
 
     [Fact] // J10
@@ -330,7 +336,7 @@ public class JobTests
         Engine.Run(0.9f);
         Assert.Equal("100%", meter.powerText.text);
         Engine.Run(0.2f);
-        Assert.InRange(int.Parse(meter.powerText.text.TrimEnd('%')), 90, 99);
+        Assert.Equal("99%", meter.powerText.text);
     }
 
     [Fact] // J21

@@ -80,6 +80,8 @@ namespace UnityEngine
     {
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
         public static float Abs(float f) => Math.Abs(f);
+        public static int Max(int a, int b) => Math.Max(a, b);
+        public static float Max(float a, float b) => Math.Max(a, b);
         public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 
