@@ -37,8 +37,7 @@ public class AnimatronicManager : MonoBehaviour
         GenerateChance();
         noiseGlitchRawImageAnimator = noiseGlitchRawImage.GetComponent<Animator>();
         //Animatronic Foxy Settings
-        int fuckingdifficult = Animatronics[0].AILevel;
-        Animatronics[0].waitTime = UnityEngine.Random.Range(30, 60) / Mathf.Max(fuckingdifficult, 1);
+        Animatronics[0].waitTime = UnityEngine.Random.Range(30, 60) / Mathf.Max(Animatronics[0].AILevel, 1);
         StartCoroutine(GoNext());  
         
     }
