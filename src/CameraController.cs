@@ -44,13 +44,13 @@ public class CameraController : MonoBehaviour
 
     private void Update()
     {
-        float ClampX = cameraMovement.yRotation;
-        if (ClampX < 45 || ClampX <= -45)
+        float yRotation = cameraMovement.yRotation;
+        if (yRotation < 45 || yRotation <= -45)
         {
             cameraOpenButton.SetActive(true);
             flashlightOnButton.SetActive(false);
         }
-        if (ClampX > 45 || ClampX <= -45)
+        if (yRotation > 45 || yRotation <= -45)
         {
             cameraOpenButton.SetActive(false);
             flashlightOnButton.SetActive(true);
