@@ -50,7 +50,7 @@ public class MainMenu : MonoBehaviour
         QualitySettings.SetQualityLevel(QualityIndex);
     }
 
-    public void SetResolution(int QualityIndex)
+    public void SetResolution(int resolutionIndex)
     {
             Screen.SetResolution(res[resolutionDropdown.value].width, res[resolutionDropdown.value].height, true);   
     }
