@@ -1,4 +1,4 @@
-// One short test a job of ../shared/JOBS.md, on the scenes that example/ builds, then the rules they rest on.
+// A short test for each thing the game does, on the scenes that example/ builds, then the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;
@@ -33,7 +33,7 @@ public class JobTests
         }
     }
 
-    [Fact] // J1-J3
+    [Fact]
     public void MenuListsDistinctResolutionsAndAppliesTheChosenSettings()
     {
         Scenes.Open("Menu");
@@ -47,7 +47,7 @@ public class JobTests
         Assert.Equal((1280, 720), (Screen.width, Screen.height));
     }
 
-    [Fact] // J4
+    [Fact]
     public void NewGameShowsTheHistoryThenSavesNightOneAndLoadsIt()
     {
         Scenes.Open("Menu");
@@ -63,7 +63,7 @@ public class JobTests
         Assert.Equal("Night 1", Find<GameManager>().nightText.text);
     }
 
-    [Fact] // J5
+    [Fact]
     public void ContinueLoadsTheSavedNightOrNightOne()
     {
         string Continue()
@@ -78,7 +78,7 @@ public class JobTests
         Assert.Equal("Night 3", Continue());
     }
 
-    [Fact] // J6
+    [Fact]
     public void ResetDeletesTheSaveAndLogsAnErrorWithoutOne()
     {
         Scenes.Open("Menu");
@@ -91,7 +91,7 @@ public class JobTests
         Assert.Contains("No save data", errors.ToString());
     }
 
-    [Fact] // J7
+    [Fact]
     public void CustomNightButtonOpensTheCustomNight()
     {
         Scenes.Open("Menu");
@@ -100,7 +100,7 @@ public class JobTests
         Assert.Equal("CustomNight", Scene);
     }
 
-    [Fact] // J8
+    [Fact]
     public void AiButtonsShowTheLevelTheySet()
     {
         Scenes.Open("CustomNight");
@@ -113,7 +113,7 @@ public class JobTests
         Assert.Equal(1, entry.GetComponent<CustomNightObject>().AILevel);
     }
 
-    [Fact] // J9
+    [Fact]
     public void ProceedStartsTheHiddenNightLevelAtTheChosenLevel()
     {
         Scenes.Open("CustomNight");
@@ -135,7 +135,7 @@ public class JobTests
         Assert.InRange(Find<AnimatronicManager>().Animatronics[0].waitTime, 30, 59);
     }
 
-    [Fact] // J10
+    [Fact]
     public void NightShowsTheSavedNight()
     {
         Save(4);
@@ -144,7 +144,7 @@ public class JobTests
         Assert.Equal("12:00\nNight 4", Find<GameManager>().loadingScreenNightText.text);
     }
 
-    [Fact] // J11
+    [Fact]
     public void ClockRunsToSixThenSavesTheNightAndLoadsTheWin()
     {
         Scenes.Open("1");
@@ -155,7 +155,7 @@ public class JobTests
         Assert.Equal(1, Saved());
     }
 
-    [Fact] // J12
+    [Fact]
     public void WinShowsTheNextNightThenSavesAndLoadsIt()
     {
         Save(2);
@@ -178,7 +178,7 @@ public class JobTests
         Assert.Same(material, foxy.objectInWorld.GetComponent<Renderer>().material);
     }
 
-    [Fact] // J13
+    [Fact]
     public void AnimatronicWaitsThenWalksRouteOneAndGoesBack()
     {
         UnityEngine.Random.InitState(Seed(chance => chance >= 40));
@@ -216,7 +216,7 @@ public class JobTests
         Assert.Equal(7, manager.audioSource.played.Count);
     }
 
-    [Fact] // J14
+    [Fact]
     public void TabletOpensTheCamerasAndClosesBackToTheOffice()
     {
         Scenes.Open("1");
@@ -236,7 +236,7 @@ public class JobTests
         Assert.True(tablet.mainCamera.activeSelf && tablet.movement.activeSelf);
     }
 
-    [Fact] // J15
+    [Fact]
     public void SwitchingCamerasShowsOnlyTheChosenOne()
     {
         Scenes.Open("1");
@@ -250,7 +250,7 @@ public class JobTests
         Assert.Contains(tablet.changeCamera, tablet.audioSource.played);
     }
 
-    [Fact] // J16
+    [Fact]
     public void OfficeShowsTheFlashlightButtonWhenTurnedPast45Degrees()
     {
         Scenes.Open("1");
@@ -264,7 +264,7 @@ public class JobTests
         }
     }
 
-    [Fact] // J17
+    [Fact]
     public void LookingAroundTurnsTheViewUpTo190Degrees()
     {
         Scenes.Open("1");
@@ -280,7 +280,7 @@ public class JobTests
         Assert.Equal(190, view.yRotation);
     }
 
-    [Fact] // J18
+    [Fact]
     public void FlashlightTurnsOnAndOff()
     {
         Scenes.Open("1");
@@ -291,7 +291,7 @@ public class JobTests
         Assert.True(flashlight.activeSelf);
     }
 
-    [Fact] // J19
+    [Fact]
     public void DoorClosesAndOpensDrainingAndRecoveringPower()
     {
         Scenes.Open("1");
@@ -328,7 +328,7 @@ public class JobTests
         Assert.Equal("1%", door.powerText.text);
     }
 
-    [Fact] // J20
+    [Fact]
     public void PowerMeterFallsWhileTheDoorIsShut()
     {
         Scenes.Open("1");
@@ -339,7 +339,7 @@ public class JobTests
         Assert.Equal("99%", meter.powerText.text);
     }
 
-    [Fact] // J21
+    [Fact]
     public void TutorialHidesFromTwoAmOrFromNightTwo()
     {
         Scenes.Open("1");
@@ -353,7 +353,7 @@ public class JobTests
         Assert.False(Find<TutorialManager>().tutorialObjects.activeSelf);
     }
 
-    [Fact] // J22
+    [Fact]
     public void KeptObjectOutlivesTheMenu()
     {
         Scenes.Open("Menu");
@@ -364,7 +364,7 @@ public class JobTests
         Assert.Same(music, Find<DontDestroyOnLoad>());
     }
 
-    [Fact] // J23
+    [Fact]
     public void JoysticksTurnPointerMovesIntoInput()
     {
         Scenes.Open("Joystick");
@@ -395,7 +395,7 @@ public class JobTests
         Assert.Equal(1, dynamic.Horizontal);
     }
 
-    [Fact] // J24
+    [Fact]
     public void PlayerIsPushedTheJoysticksWay()
     {
         Scenes.Open("Joystick");
@@ -406,7 +406,7 @@ public class JobTests
         Assert.Equal(0, player.rb.velocity.z);
     }
 
-    [Fact] // J25
+    [Fact]
     public void ClonesCopyTheSettings()
     {
         Animatronic foxy = new Animatronic { name = "Foxy", AILevel = 3, chance = 50, points = new GameObject[6] };
